@@ -19,6 +19,15 @@ namespace MoDeerExtenstion.Ability
         /// pruned as protectors die, and dropped when the owner dies.
         /// </summary>
         public static Dictionary<PlayableCard, List<PlayableCard>> FollowerCardList = new Dictionary<PlayableCard, List<PlayableCard>>();
+
+        public static void RegisterAbility()
+        {
+            AbilityInfo info = ScriptableObject.CreateInstance<AbilityInfo>();
+            info.rulebookName = "Mitosis";
+            info.rulebookDescription = "[creature] splits a protector into each empty adjacent space; they strike back at its attackers and die with it.";
+            MitosisAbility = AbilityManager.Add(Plugin.GUID, info, typeof(MitosisAbilityBehaviour)).Id;
+            MitosisAbilityBehaviour.ability = MitosisAbility;
+        }
     }
     public class MitosisAbilityBehaviour : AbilityBehaviour
     {
