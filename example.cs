@@ -1,4 +1,4 @@
-// Does the host's part: the loader adds the plug-in, then the game plays a Mitosis card and strikes it.
+// Does the host's part: loads the plug-in, plays a Mitosis card and strikes it.
 #:project src/MoDeerExtenstion.csproj
 using DiskCardGame;
 using MoDeerExtenstion;

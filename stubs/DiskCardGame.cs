@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace DiskCardGame
 {
-    public enum Ability { None, NUM_ABILITIES }
+    public enum Ability { NUM_ABILITIES }
     public enum Trait { Pelt }
     public enum SpecialTriggeredAbility { }
     public enum GemType { }
@@ -46,14 +46,14 @@ namespace DiskCardGame
         public PlayableCard Card;
         public abstract Ability Ability { get; }
         public IEnumerator PreSuccessfulTriggerSequence() { yield break; }
-        public virtual bool RespondsToResolveOnBoard() => false;
-        public virtual IEnumerator OnResolveOnBoard() { yield break; }
-        public virtual bool RespondsToTakeDamage(PlayableCard source) => false;
-        public virtual IEnumerator OnTakeDamage(PlayableCard source) { yield break; }
-        public virtual bool RespondsToDie(bool wasSacrifice, PlayableCard killer) => false;
-        public virtual IEnumerator OnDie(bool wasSacrifice, PlayableCard killer) { yield break; }
-        public virtual bool RespondsToOtherCardDie(PlayableCard card, CardSlot deathSlot, bool fromCombat, PlayableCard killer) => false;
-        public virtual IEnumerator OnOtherCardDie(PlayableCard card, CardSlot deathSlot, bool fromCombat, PlayableCard killer) { yield break; }
+        public abstract bool RespondsToResolveOnBoard();
+        public abstract IEnumerator OnResolveOnBoard();
+        public abstract bool RespondsToTakeDamage(PlayableCard source);
+        public abstract IEnumerator OnTakeDamage(PlayableCard source);
+        public abstract bool RespondsToDie(bool wasSacrifice, PlayableCard killer);
+        public abstract IEnumerator OnDie(bool wasSacrifice, PlayableCard killer);
+        public abstract bool RespondsToOtherCardDie(PlayableCard card, CardSlot deathSlot, bool fromCombat, PlayableCard killer);
+        public abstract IEnumerator OnOtherCardDie(PlayableCard card, CardSlot deathSlot, bool fromCombat, PlayableCard killer);
     }
 
     public class PlayableCard
@@ -107,6 +107,9 @@ namespace DiskCardGame
 
     public class CombatPhaseManager : Singleton<CombatPhaseManager>
     {
-        public IEnumerator SlotAttackSlot(CardSlot attackingSlot, CardSlot opposingSlot, float waitAfter) { yield break; }
+        public IEnumerator SlotAttackSlot(CardSlot attackingSlot, CardSlot opposingSlot, float waitAfter)
+        {
+            if (attackingSlot.Card.Attack > 0 && opposingSlot.Card != null) yield return opposingSlot.Card.TakeDamage(attackingSlot.Card.Attack, attackingSlot.Card);
+        }
     }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public string name;
 
-        // A copy whose list fields are new lists, so edits to the copy leave the original alone.
         public static T Instantiate<T>(T original) where T : Object
         {
             var copy = (T)((Object)original).MemberwiseClone();

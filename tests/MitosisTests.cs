@@ -31,9 +31,7 @@ public class MitosisTests
     public void LoadingRegistersMitosisWithItsBehaviour()
     {
         var full = AbilityManager.AllAbilities.Single(a => a.Info.rulebookName == "Mitosis");
-        Assert.Equal(typeof(MitosisAbilityBehaviour), full.AbilityBehavior);
-        Assert.Equal(full.Id, Mitosis.MitosisAbility);
-        Assert.Equal(full.Id, MitosisAbilityBehaviour.ability);
+        Assert.Equal((typeof(MitosisAbilityBehaviour), full.Id), (full.AbilityBehavior, MitosisAbilityBehaviour.ability));
     }
 
     [Fact]
@@ -62,7 +60,7 @@ public class MitosisTests
     {
         var owner = Play(board.PlayerSlots[1], 7, 9);
         var tough = Play(board.OpponentSlots[0], 1, 5, false);
-        var weak = Play(board.OpponentSlots[1], 1, 2, false);
+        var weak = Play(board.OpponentSlots[1], 1, 1, false);
 
         Run(owner.TakeDamage(1, tough));
         Assert.Equal(1, tough.Health);

@@ -130,8 +130,12 @@ namespace MoDeerExtenstion.Ability
 
                     yield return Singleton<CombatPhaseManager>.Instance.SlotAttackSlot(FollowerCard.Slot, source.Slot, 0f);
 
-                    // The +1 means a 0-attack protector still deals 1 damage.
-                    yield return source.TakeDamage(FollowerCard.Attack + 1, FollowerCard);
+                    // The slot attack deals the protector's power, and the extra 1 means a 0-attack
+                    // protector still deals 1 damage.
+                    if (source.Health > 0)
+                    {
+                        yield return source.TakeDamage(1, FollowerCard);
+                    }
                 }
             }
         }
