@@ -8,7 +8,7 @@ using MoDeerExtenstion.Ability;
 
 namespace MoDeerExtenstion
 {
-    [BepInPlugin(GUID, "MoDeerExtenstion", "1.0.0")]
+    [BepInPlugin(GUID, PluginInfo.PLUGIN_NAME, PluginInfo.PLUGIN_VERSION)]
     [BepInDependency("cyantist.inscryption.api")]
     public class Plugin : BaseUnityPlugin
     {
