@@ -36,7 +36,7 @@ namespace MoDeerExtenstion.Ability
         {
             get
             {
-                return MitosisAbilityBehaviour.ability;
+                return ability;
             }
         }
 
