@@ -59,7 +59,7 @@ namespace MoDeerExtenstion.Ability
             return (source != null) && (source.Health > 0);
         }
 
-        private CardInfo createCardInfoClone()
+        private CardInfo CreateCardInfoClone()
         {
             // Instantiate gives a separate CardInfo, so the edits below leave the original card's
             // data unchanged.
@@ -99,7 +99,7 @@ namespace MoDeerExtenstion.Ability
 
             if (toLeft != null && toLeft.Card == null)
             {
-                yield return Singleton<BoardManager>.Instance.CreateCardInSlot(createCardInfoClone(), toLeft, 0.1f);
+                yield return Singleton<BoardManager>.Instance.CreateCardInSlot(CreateCardInfoClone(), toLeft, 0.1f);
                 // The slot is read only after creation finishes, so the new protector is what gets
                 // recorded.
                 Mitosis.FollowerCardList[Card].Add(toLeft.Card);
@@ -107,7 +107,7 @@ namespace MoDeerExtenstion.Ability
 
             if (toRight != null && toRight.Card == null)
             {
-                yield return Singleton<BoardManager>.Instance.CreateCardInSlot(createCardInfoClone(), toRight, 0.1f);
+                yield return Singleton<BoardManager>.Instance.CreateCardInSlot(CreateCardInfoClone(), toRight, 0.1f);
                 Mitosis.FollowerCardList[Card].Add(toRight.Card);
             }
         }
@@ -119,22 +119,22 @@ namespace MoDeerExtenstion.Ability
             {
                 // Iterates a snapshot because protector deaths during combat call OnOtherCardDie,
                 // which edits the live list.
-                foreach (PlayableCard FollowerCard in Mitosis.FollowerCardList[Card].ToList())
+                foreach (PlayableCard followerCard in Mitosis.FollowerCardList[Card].ToList())
                 {
                     // Stops the whole retaliation once the attacker is dead or a protector is,
                     // skipping any remaining protectors.
-                    if (0 >= source.Health || 0 >= FollowerCard.Health)
+                    if (0 >= source.Health || 0 >= followerCard.Health)
                     {
                         break;
                     }
 
-                    yield return Singleton<CombatPhaseManager>.Instance.SlotAttackSlot(FollowerCard.Slot, source.Slot, 0f);
+                    yield return Singleton<CombatPhaseManager>.Instance.SlotAttackSlot(followerCard.Slot, source.Slot, 0f);
 
                     // The slot attack deals the protector's power, and the extra 1 means a 0-attack
                     // protector still deals 1 damage.
                     if (source.Health > 0)
                     {
-                        yield return source.TakeDamage(1, FollowerCard);
+                        yield return source.TakeDamage(1, followerCard);
                     }
                 }
             }
