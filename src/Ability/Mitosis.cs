@@ -123,7 +123,7 @@ namespace MoDeerExtenstion.Ability
                 {
                     // Stops the whole retaliation once the attacker is dead or a protector is,
                     // skipping any remaining protectors.
-                    if (0 >= source.Health || 0 >= followerCard.Health)
+                    if (source.Health <= 0 || followerCard.Health <= 0)
                     {
                         break;
                     }
